@@ -1,0 +1,71 @@
+using DevExpress.Mvvm;
+using DevExpress.Mvvm.DataAnnotations;
+using DevExpress.Mvvm.POCO;
+using static QuameLio.Utilities;
+using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+using System.ComponentModel;
+using QuameLio.Properties;
+using QuameLio.View;
+
+namespace QuameLio.ViewModel
+{
+    [POCOViewModel]
+    public class DestinationViewModel : BaseNavigationViewModel, INotifyPropertyChanged
+    {
+        public DestinationViewModel()
+        {
+            ShowNewFolderButton = true;
+            Header = Resources.Destination;
+            NavForwardButtonContent = Resources.AcceptInstall;
+            RTFFile = PellaVelBootApp.LicenseFile;
+        }
+        public virtual string Description { get; set; }
+
+        public virtual string InstallPath
+        {
+            get {
+                return PellaVelBootApp.Model.InstallDirectory; 
+            }
+            set
+            {
+                // Returning early on an equal value means rebinding the same path raises no
+                // notification for other screens.
+                if (PellaVelBootApp.Model.InstallDirectory == value) return;
+                PellaVelBootApp.Model.InstallDirectory = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(InstallPath)));
+            }
+        }
+
+        public virtual string RTFFile { get; set; }
+
+        public virtual bool ShowNewFolderButton { get; set; }
+        protected virtual IFolderBrowserDialogService FolderBrowserDialogService => this.GetService<IFolderBrowserDialogService>();
+
+        /// <summary>
+        /// The class lists INotifyPropertyChanged again, so bindings reached through the interface
+        /// use this event, not the hidden base one.
+        /// </summary>
+        public new event PropertyChangedEventHandler PropertyChanged;
+
+        public override void NavigateForward()
+        {
+            // Accepting here starts installation planning instead of moving to another page.
+            PellaVelBootApp.Plan(LaunchAction.Install);
+        }
+
+        public void Print()
+        {
+        }
+
+        public void ShowDialog()
+        {
+            _ = ((ISupportParentViewModel)this).ParentViewModel;
+
+            // A cancelled dialog leaves the path unchanged.
+            if (FolderBrowserDialogService.ShowDialog())
+            {
+                InstallPath = FolderBrowserDialogService.ResultPath;
+            }
+        }
+    }
+}
