@@ -4,6 +4,8 @@ using DevExpress.Mvvm.POCO;
 using static QuameLio.Utilities;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using System.ComponentModel;
+using System.Windows.Controls;
+using System.Windows.Documents;
 using QuameLio.Properties;
 using QuameLio.View;
 
@@ -53,8 +55,20 @@ namespace QuameLio.ViewModel
             PellaVelBootApp.Plan(LaunchAction.Install);
         }
 
+        /// <summary>
+        /// Prints the licence, one column to the page.
+        /// </summary>
         public void Print()
         {
+            PrintDialog dialog = new PrintDialog();
+            if (dialog.ShowDialog() == true)
+            {
+                FlowDocument licence = LoadRtf(RTFFile);
+                licence.PageWidth = dialog.PrintableAreaWidth;
+                licence.PageHeight = dialog.PrintableAreaHeight;
+                licence.ColumnWidth = dialog.PrintableAreaWidth;
+                dialog.PrintDocument(((IDocumentPaginatorSource)licence).DocumentPaginator, Header);
+            }
         }
 
         public void ShowDialog()

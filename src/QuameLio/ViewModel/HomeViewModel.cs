@@ -48,14 +48,15 @@ namespace QuameLio.ViewModel
         }
 
         /// <summary>
-        /// IsInstalled and IsNotInstalled are computed from RootVM state and raise no notifications
-        /// of their own, so they are raised here to make bindings read the detected state once the
-        /// view is loaded.
+        /// IsInstalled, IsNotInstalled and HeaderText are computed from RootVM state and raise no
+        /// notifications of their own, so they are raised here to make bindings read the detected
+        /// state once the view is loaded.
         /// </summary>
         public void OnViewLoaded()
         {
             RaisePropertyChanged("IsInstalled");
             RaisePropertyChanged("IsNotInstalled");
+            RaisePropertyChanged("HeaderText");
         }
 
         public virtual void Repair()

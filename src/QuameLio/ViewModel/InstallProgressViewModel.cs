@@ -89,9 +89,9 @@ namespace QuameLio.ViewModel
             {
                 LocalStatusMessage = String.Format("{0} {1}", RootVM.StatusMessage, e.PackageId);
 
-                // Only ActionInfo messages replace the main status text; other message types just
+                // Only ActionStart messages replace the main status text; other message types just
                 // refresh the local line.
-                if (e.MessageType == InstallMessage.ActionInfo)
+                if (e.MessageType == InstallMessage.ActionStart)
                     StatusMessage = e.Message;
 
                 e.Result = Canceled ? Result.Cancel : Result.Ok;

@@ -82,7 +82,7 @@ namespace QuameLio.ViewModel
         public virtual void OnViewLoaded()
         {
             PellaVelBootApp.Model.Engine.Log(LogLevel.Verbose, "RootViewModel Loaded Begin");
-            ViewLocator.Default = new ViewLocator(new Assembly[] { typeof(MainWindow).Assembly });
+            ViewLocator.Default = new ViewLocator(new Assembly[] { typeof(QuameLio.View.RootView).Assembly });
 
             PellaVelBootApp.Model.Engine.Log(LogLevel.Verbose, "Navigating to InitializingView");
             if (this.InDisplayMode)
