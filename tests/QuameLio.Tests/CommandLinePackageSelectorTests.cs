@@ -38,19 +38,20 @@ namespace QuameLio.Tests
         public void SelectsTheNamedPackagesOfTheirType()
         {
             PackageDouble sap = new PackageDouble(PackageType.Integration, "Sap");
+            PackageDouble oracle = new PackageDouble(PackageType.Integration, "Oracle");
             PackageDouble solidWorks = new PackageDouble(PackageType.Integration, "SolidWorks");
             PackageDouble inventor = new PackageDouble(PackageType.Integration, "Inventor");
             PackageDouble excel = new PackageDouble(PackageType.Integration, "Excel");
             PackageDouble server = new PackageDouble(PackageType.Host, "Server");
             PackageDouble sapHost = new PackageDouble(PackageType.Host, "Sap");
             PackageDouble viewer = new PackageDouble(PackageType.Tool, "Viewer");
-            IPackage[] packages = { sap, solidWorks, inventor, excel, server, sapHost, viewer };
+            IPackage[] packages = { sap, oracle, solidWorks, inventor, excel, server, sapHost, viewer };
 
             new CommandLinePackageSelector().SelectPackages(
-                new[] { "erp=SAP", "CAD=SolidWorks,Inventor", "ADDIN=Excel", "HOST=Server,Missing", "HOST=Viewer", "Other=Sap" },
+                new[] { "erp=SAP,Oracle", "CAD=SolidWorks,Inventor", "ADDIN=Excel", "HOST=Server,Missing", "HOST=Viewer", "Other=Sap" },
                 packages);
 
-            Assert.All(new[] { sap, solidWorks, inventor, excel, server }, p => Assert.Equal(RequestState.Present, p.RequestState));
+            Assert.All(new[] { sap, oracle, solidWorks, inventor, excel, server }, p => Assert.Equal(RequestState.Present, p.RequestState));
             Assert.All(new[] { sapHost, viewer }, p => Assert.Equal(RequestState.None, p.RequestState));
         }
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using QuameLio.Model;
 using Xunit;
 
@@ -27,6 +28,14 @@ namespace QuameLio.Tests
         {
             Assert.Equal("SolidWorks", Named("PellaVel.CAD.SolidWorks").FriendlyName);
             Assert.Equal("Runtime", Named("Runtime").FriendlyName);
+        }
+
+        [Fact]
+        public void PackagesWithTheSameIdAreOneInAHashSet()
+        {
+            HashSet<Package> packages = new HashSet<Package> { Named("PellaVel.Core"), Named("PellaVel.Core") };
+
+            Assert.Single(packages);
         }
     }
 }

@@ -35,8 +35,8 @@ namespace QuameLio.Model
             {
                 if (args[i].StartsWith("ERP=", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    // The whole split pair is passed, so "ERP=X" gives the filters "ERP" and "X".
-                    string[] selectErp = args[i].Split(new[] { '=' }, 2);
+                    // "ERP=A,B" gives the filters "A" and "B".
+                    string[] selectErp = args[i].Split(new[] { '=' }, 2)[1].Split(new[] { ',' });
                     SelectPackageFromCommandParameter(selectErp, packages, PackageType.Integration);
                 }
                 if (args[i].StartsWith("CAD=", StringComparison.InvariantCultureIgnoreCase))

@@ -32,7 +32,7 @@ namespace QuameLio.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode(); ;
+            return PackageId.GetHashCode();
         }
 
         public bool PreviousVersionFound { get; set; }
@@ -55,7 +55,7 @@ namespace QuameLio.Model
                 foreach (Package rel in this.RelatedPackages)
                 {
                     if (rel.ApplicationData.Vital == true || rel.State == PackageState.Present)
-                        return;
+                        continue;
                     rel.RequestState = _RequestState;
                 }
 

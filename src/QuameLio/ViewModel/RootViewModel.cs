@@ -249,7 +249,7 @@ namespace QuameLio.ViewModel
 
         void DetectUpdateComplete(object sender, DetectUpdateCompleteEventArgs e)
         {
-            if (UpdateState.Failed != this.UpdateState && 0 < e.Status)
+            if (UpdateState.Failed != this.UpdateState && 0 > e.Status)
             {
                 this.UpdateState = UpdateState.Failed;
                 PellaVelBootApp.Model.Engine.Log(LogLevel.Verbose, string.Format(CultureInfo.CurrentCulture, "Failed to locate an update, status of 0x{0:X8}. Re-detecting with updates disabled.", e.Status));
@@ -578,7 +578,7 @@ namespace QuameLio.ViewModel
             this.downloadRetries[e.PackageOrContainerId] = retries + 1;
             e.Result = retries < 3 && !string.IsNullOrEmpty(e.DownloadSource) ? Result.Download : Result.Ok;
             PellaVelBootApp.Model.Engine.Log(LogLevel.Verbose, string.Format("Resolving Source for {0}. Url: {1} Local: {2} Result: {3}", e.PayloadId, e.DownloadSource, e.LocalSource, e.Result));
-            if (!File.Exists(e.LocalSource) && !string.IsNullOrEmpty(e.DownloadSource))
+            if (retries < 3 && !File.Exists(e.LocalSource) && !string.IsNullOrEmpty(e.DownloadSource))
             {
                 e.Result = Result.Download;
             }
@@ -608,11 +608,12 @@ namespace QuameLio.ViewModel
         {
             bool success = false;
             string url = feedurl;
+            HttpWebResponse response = null;
             try
             {
                 string uri = string.Format(
                     CultureInfo.InvariantCulture, url, PellaVelBootApp.Model.IsPreReleaseVersion.ToString().ToLowerInvariant(), PellaVelBootApp.Model.ProductVersion);
-                HttpWebResponse response = PellaVelBootApp.Model.CreateWebRequest(uri).GetResponse() as HttpWebResponse;
+                response = PellaVelBootApp.Model.CreateWebRequest(uri).GetResponse() as HttpWebResponse;
 
                 if (HttpStatusCode.OK == response.StatusCode)
                 {
@@ -651,6 +652,16 @@ namespace QuameLio.ViewModel
             catch (WebException)
             {
                 // Ignore any errors from web request
+            }
+            catch (JsonException)
+            {
+            }
+            finally
+            {
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
 
             if (!success)
