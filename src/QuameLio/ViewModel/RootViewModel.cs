@@ -524,7 +524,7 @@ namespace QuameLio.ViewModel
                     // Mark status as cancel and allow Burn to exit the application normally
                     e.Result = Result.Cancel;
                 }
-                else if (InstallationState.Applying == this.State && 1223 == e.ErrorCode)
+                else if (InstallationState.Applying == this.State && (int)Error.UserCancelled == e.ErrorCode)
                 {
                     this.State = this.PreApplyState;
                 }
