@@ -168,8 +168,6 @@ namespace QuameLio.Model
 
         public Int32 Result { get; set; }
 
-#pragma warning disable 612
-
         public List<KeyValuePair<string, string>> Telemetry { get; private set; }
 
         public UpdateInfo UpdateData

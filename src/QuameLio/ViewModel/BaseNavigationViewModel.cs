@@ -45,7 +45,7 @@ namespace QuameLio.ViewModel
 			{
                 // Yields null whenever no parent view model is set, and the cast throws if the
                 // parent is not a RootViewModel.
-                return ((this != null) && (((ISupportParentViewModel)this).ParentViewModel != null)) ? (RootViewModel)((ISupportParentViewModel)this).ParentViewModel : null;
+                return (((ISupportParentViewModel)this).ParentViewModel != null) ? (RootViewModel)((ISupportParentViewModel)this).ParentViewModel : null;
             }
 		}
 	} // class

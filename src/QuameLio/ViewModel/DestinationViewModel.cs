@@ -73,8 +73,6 @@ namespace QuameLio.ViewModel
 
         public void ShowDialog()
         {
-            _ = ((ISupportParentViewModel)this).ParentViewModel;
-
             // A cancelled dialog leaves the path unchanged.
             if (FolderBrowserDialogService.ShowDialog())
             {

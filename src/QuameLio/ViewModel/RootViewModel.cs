@@ -104,8 +104,7 @@ namespace QuameLio.ViewModel
         {
             get
             {
-                string copyrightStr = "Copyright © 2006-" + DateTime.Now.Year.ToString() + "";
-                return copyrightStr;
+                return "Copyright © 2006-" + DateTime.Now.Year.ToString();
             }
         }
 
@@ -559,7 +558,7 @@ namespace QuameLio.ViewModel
                         PellaVelBootApp.View.Dispatcher.Invoke(new Action(() =>
                             result = MessageBox.Show(PellaVelBootApp.View, e.ErrorMessage, "PELLAVEL", msgbox, MessageBoxImage.Error)
                             ));
-                        if (((int)e.UIHint & 0x0f) == (int)msgbox)
+                        if ((e.UIHint & 0x0f) == (int)msgbox)
                         {
                             e.Result = (Result)result;
                         }
@@ -607,12 +606,11 @@ namespace QuameLio.ViewModel
         private void CheckForUpdate(string feedurl)
         {
             bool success = false;
-            string url = feedurl;
             HttpWebResponse response = null;
             try
             {
                 string uri = string.Format(
-                    CultureInfo.InvariantCulture, url, PellaVelBootApp.Model.IsPreReleaseVersion.ToString().ToLowerInvariant(), PellaVelBootApp.Model.ProductVersion);
+                    CultureInfo.InvariantCulture, feedurl, PellaVelBootApp.Model.IsPreReleaseVersion.ToString().ToLowerInvariant(), PellaVelBootApp.Model.ProductVersion);
                 response = PellaVelBootApp.Model.CreateWebRequest(uri).GetResponse() as HttpWebResponse;
 
                 if (HttpStatusCode.OK == response.StatusCode)

@@ -91,12 +91,9 @@ namespace QuameLio.ViewModel
         public static void Sort<TSource, TKey>(this ObservableCollection<TSource> collection, Func<TSource, TKey> keySelector)
         {
             var sortedItems = collection.OrderBy(keySelector).ToList();
-            System.Int32 sortedCount = sortedItems.Count();
-            var currentIndex = 0;
-            for (var i = 0; i < sortedCount; i++ )
+            for (var i = 0; i < sortedItems.Count; i++ )
             {
-                collection.Move(collection.IndexOf(sortedItems[i]), currentIndex);
-                currentIndex += 1;                
+                collection.Move(collection.IndexOf(sortedItems[i]), i);
             }
         }
     }
