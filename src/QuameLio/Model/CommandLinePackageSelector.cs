@@ -48,8 +48,8 @@ namespace QuameLio.Model
                 }
                 if (args[i].StartsWith("ADDIN=", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    string[] selectCad = args[i].Split(new[] { '=' }, 2)[1].Split(new[] { ',' });
-                    SelectPackageFromCommandParameter(selectCad, packages, PackageType.Integration);
+                    string[] selectAddin = args[i].Split(new[] { '=' }, 2)[1].Split(new[] { ',' });
+                    SelectPackageFromCommandParameter(selectAddin, packages, PackageType.Integration);
                 }
                 if (args[i].StartsWith("HOST=", StringComparison.InvariantCultureIgnoreCase))
                 {

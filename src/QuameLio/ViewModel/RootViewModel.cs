@@ -602,7 +602,7 @@ namespace QuameLio.ViewModel
         }
         #endregion
 
-        #region Layout update
+        #region CheckForUpdate
         private void CheckForUpdate(string feedurl)
         {
             bool success = false;
